@@ -1,0 +1,88 @@
+using System.Collections;
+using UnityEngine;
+
+public class HandleNodeInnerCircle : MonoBehaviour
+{
+    [SerializeField]
+    private GameObject _nodeController;
+
+    [SerializeField]
+    private Sprite _activatedSprite;
+    private Sprite _startSprite;
+
+    [SerializeField]
+    private GameObject _circle;
+
+    [SerializeField]
+    private SpriteRenderer _spriteRenderer;
+
+    public AnimationCurve LocalScale = AnimationCurve.EaseInOut(0, 0, 1, 1);
+    public float Duration = 1;
+
+    [SerializeField]
+    private float _rotationSpeed = 10f;
+    private bool _hasBeenFocused;
+
+    public IEnumerator HasGainedFocus()
+    {
+        _spriteRenderer.sprite = _activatedSprite;
+        StartCoroutine(Rotate());
+
+        yield return null;
+    }
+
+    public IEnumerator HasLostFocus()
+    {
+        _spriteRenderer.sprite = _startSprite;
+        StopAllCoroutines();
+
+        yield return null;
+    }
+
+    void Start()
+    {
+        _startSprite = _spriteRenderer.sprite;
+
+        HandleReportedGaze.FocusedObject += HandleReportedGazeOnFocusedObject;
+    }
+
+    private void HandleReportedGazeOnFocusedObject(object sender, FocusableObjectEventArgs focusableObjectEventArgs)
+    {
+        bool isGazedObject = focusableObjectEventArgs.Object.gameObject.Equals(_nodeController);
+        if (isGazedObject)
+        {
+            HandleFocused();
+        }
+        else
+        {
+            HandleNotFocused();
+        }
+    }
+
+    private void HandleFocused()
+    {
+        _hasBeenFocused = true;
+
+        StopAllCoroutines();
+        StartCoroutine(HasGainedFocus());
+    }
+
+    private void HandleNotFocused()
+    {
+        if (!_hasBeenFocused) { return; }
+
+        _hasBeenFocused = false;
+
+        StopAllCoroutines();
+        StartCoroutine(HasLostFocus());
+    }
+
+    private IEnumerator Rotate()
+    {
+        while (true)
+        {
+            _circle.transform.Rotate(Vector3.back, _rotationSpeed * Time.deltaTime);
+            yield return null;
+        }
+    }
+}
