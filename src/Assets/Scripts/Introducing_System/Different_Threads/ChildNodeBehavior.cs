@@ -167,7 +167,7 @@ public class ChildNodeBehavior : MonoBehaviour
     private void ActivateContent()
     {
         _nodeSprite.Run();
-        _nodeColor.Run();
+        StartCoroutine(_nodeColor.Run());
         _audioSource.Run();
         _interaction.Run();
     }

@@ -1,0 +1,73 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GeneralTests : Scene
+{
+    [Fact]
+    public void ApplicationSetupHidesTheCursorAndQuitsOnEscape()
+    {
+        Add<ApplicationSetup>("Setup");
+        Host.Frame(Dt);
+        Assert.False(Cursor.visible);
+        Assert.False(Host.QuitCalled);
+
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame(Dt);
+        Assert.True(Host.QuitCalled);
+    }
+
+    [Fact]
+    public void PlayerPrefsAreClearedWhenTheObjectIsDestroyed()
+    {
+        var setup = new GameObject("Setup");
+        Add<ClearRegistryFromPlayerPrefs>(setup);
+        PlayerPrefs.SetString("Visited", "yes");
+        Host.Frame(Dt);
+        Assert.True(PlayerPrefs.HasKey("Visited"));
+
+        Object.Destroy(setup);
+        Host.Frame(Dt);
+        Assert.False(PlayerPrefs.HasKey("Visited"));
+    }
+
+    [Fact]
+    public void ExponentialSmoothingFilterFollowsItsFormula()
+    {
+        var filter = new ExponentialSmoothingFilter(0.25f);
+        filter.Restart(new Vector2(4, 4));
+        filter.AddUnfilteredGazePoint(1, new Vector2(8, 0));
+        Near(new Vector3(4, 4), filter.Current);
+        filter.AddUnfilteredGazePoint(2, new Vector2(0, 8));
+
+        // 0.25 * (8, 0) + 0.75 * (4, 4)
+        Near(new Vector3(5, 3), filter.Current);
+        Assert.Equal(2, filter.LastUpdated);
+    }
+
+    [Fact]
+    public void GetStartedCirclePulsesWhileRunAndResetsOnStop()
+    {
+        var circle = Add<GetStartedCircle>("Circle", "_duration", 1f, "_pauseDuration", 0.5f);
+        var image = circle.gameObject.AddComponent<Image>();
+        circle.transform.localScale = new Vector3(2, 2, 2);
+        Host.Frame(Dt);
+
+        circle.Run();
+        Host.Run(0.5f);
+        Assert.InRange(circle.transform.localScale.x, 2.1f, 2.5f);
+        Host.Run(0.5f);
+        Near(2.6f, circle.transform.localScale.x);
+        Near(0.1f, image.color.a);
+        Host.Run(1.5f);
+        Near(2f, circle.transform.localScale.x);
+        Near(1f, image.color.a);
+
+        Host.Run(1f);
+        circle.Stop();
+        Near(1f, image.color.a);
+        Host.Run(3f);
+        Near(2f, circle.transform.localScale.x);
+        Near(1f, image.color.a);
+    }
+}

@@ -1,0 +1,58 @@
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Builds scenes on the stand-in engine as the scene loader would; each test starts on a cleared scene.</summary>
+public abstract class Scene
+{
+    protected const float Dt = 1f / 64;
+
+    protected Scene()
+    {
+        Host.Clear();
+    }
+
+    /// <summary>Adds a component with its serialized fields (name, value pairs) set before its Awake.</summary>
+    protected static T Add<T>(GameObject gameObject, params object[] fields) where T : Component
+    {
+        var wasActive = gameObject.activeSelf;
+        gameObject.SetActive(false);
+        var component = gameObject.AddComponent<T>();
+        for (var i = 0; i < fields.Length; i += 2)
+        {
+            Host.SetField(component, (string)fields[i], fields[i + 1]);
+        }
+        gameObject.SetActive(wasActive);
+        return component;
+    }
+
+    protected static T Add<T>(string name, params object[] fields) where T : Component
+    {
+        return Add<T>(new GameObject(name), fields);
+    }
+
+    protected static GameObject Child(GameObject parent, string name, Vector3 localPosition = new Vector3())
+    {
+        var child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        child.transform.localPosition = localPosition;
+        return child;
+    }
+
+    protected static void Near(float expected, float actual, float tolerance = 0.02f)
+    {
+        Assert.InRange(actual, expected - tolerance, expected + tolerance);
+    }
+
+    protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.02f)
+    {
+        Assert.True(Vector3.Distance(expected, actual) <= tolerance, "expected " + expected + ", was " + actual);
+    }
+
+    protected static void Near(Color expected, Color actual, float tolerance = 0.02f)
+    {
+        Assert.True(System.Math.Abs(expected.r - actual.r) <= tolerance && System.Math.Abs(expected.g - actual.g) <= tolerance
+            && System.Math.Abs(expected.b - actual.b) <= tolerance && System.Math.Abs(expected.a - actual.a) <= tolerance, "expected " + expected + ", was " + actual);
+    }
+}
