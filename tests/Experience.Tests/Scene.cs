@@ -40,6 +40,24 @@ public abstract class Scene
         return child;
     }
 
+    /// <summary>The eye tracker: only this object has gaze, for one frame.</summary>
+    protected static void Look(Component target)
+    {
+        foreach (var gazeAware in Object.FindObjectsOfType<GazeAwareComponent>())
+        {
+            gazeAware.HasGaze = gazeAware.gameObject == target.gameObject;
+        }
+        Host.Frame(Dt);
+    }
+
+    /// <summary>A base node that reports gaze, at a position.</summary>
+    protected static ReportGazeOnBaseNode Node(string name, float x = 0, float z = 0)
+    {
+        var node = new GameObject(name);
+        node.transform.position = new Vector3(x, 0, z);
+        return Add<ReportGazeOnBaseNode>(node);
+    }
+
     protected static void Near(float expected, float actual, float tolerance = 0.02f)
     {
         Assert.InRange(actual, expected - tolerance, expected + tolerance);
