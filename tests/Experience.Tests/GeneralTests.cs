@@ -70,4 +70,53 @@ public class GeneralTests : Scene
         Near(2f, circle.transform.localScale.x);
         Near(1f, image.color.a);
     }
+
+    [Fact]
+    public void DetectionOnAnotherMonitorOnlyAdaptsTheFontsBelow1080()
+    {
+        foreach (var height in new[] { 900, 1080 })
+        {
+            Host.Clear();
+            Screen.SetResolution(height * 16 / 9, height, true);
+            QualitySettings.SetQualityLevel(3, true);
+            EyeXHost.GetInstance().ScreenBounds = new Rect(height * 16 / 9, 0, 1920, 1080);
+            var done = 0;
+            Add<MonitorSelector>("Monitor");
+            Add<AutoDetectScreenResolutionAndQuality>("Detector");
+            Add<AdaptFontSize>("Fonts");
+            var sized = Add<TextMesh>("Sized", "fontSize", 40);
+            var fromFont = Add<TextMesh>("FromFont", "font", new Font { fontSize = 30 });
+            AutoDetectScreenResolutionAndQuality.OnDetectionIsDone += (sender, e) => done++;
+
+            Host.Run(0.5f);
+            Assert.Equal(1, done);
+            Assert.Equal(height, Screen.height);
+            Assert.Equal(3, QualitySettings.GetQualityLevel());
+            Assert.Equal(height < 1080 ? 20 : 40, sized.fontSize);
+            Assert.Equal(height < 1080 ? 15 : 0, fromFont.fontSize);
+            Assert.Equal(height < 1080 ? 2f : 1f, fromFont.characterSize);
+        }
+    }
+
+    [Fact]
+    public void DetectionStepsDownWhileFramesAreSlow()
+    {
+        foreach (var frameTime in new[] { 0.025f, 0.01f })
+        {
+            Host.Clear();
+            QualitySettings.SetQualityLevel(5, true);
+            EyeXHost.GetInstance().ScreenBounds = new Rect(0, 0, 1920, 1080);
+            var done = 0;
+            Add<MonitorSelector>("Monitor");
+            Add<AutoDetectScreenResolutionAndQuality>("Detector");
+            AutoDetectScreenResolutionAndQuality.OnDetectionIsDone += (sender, e) => done++;
+
+            Host.Run(frameTime * 15, frameTime);
+            Assert.Equal(frameTime > 0.02f ? 0 : 1, done);
+            Assert.Equal(frameTime > 0.02f ? 1280 : 1920, Screen.currentResolution.width);
+            Assert.Equal(frameTime > 0.02f ? 720 : 1080, Screen.height);
+            Host.Run(frameTime * 15, frameTime);
+            Assert.Equal(1, done);
+        }
+    }
 }
