@@ -50,6 +50,12 @@ public abstract class Scene
         Host.Frame(Dt);
     }
 
+    /// <summary>The eye tracker: nothing has gaze, for one frame.</summary>
+    protected static void LookAway()
+    {
+        Look(new GameObject("Away").transform);
+    }
+
     /// <summary>A base node that reports gaze, at a position.</summary>
     protected static ReportGazeOnBaseNode Node(string name, float x = 0, float z = 0)
     {

@@ -22,7 +22,7 @@ public class SunEnterExit : RunnableBase
 
     private void Start()
     {
-        _outPosition = this.transform.position;
+        _outPosition = this.transform.localPosition;
     }
     
     private IEnumerator MainLoop()
