@@ -393,4 +393,236 @@ public class InteractionTests : Scene
         Assert.True(audio.volume < 0.5f);
         Assert.True(Host.QuitCalled);
     }
+
+    /// <summary>A pointer demo seen by a main camera 38 units away, with two targets 20 units left and right.</summary>
+    private static GameObject PointerDemo(out object[] fields, out SpriteRenderer pointer, out LineRenderer trail, out List<SpriteRenderer> targets)
+    {
+        new GameObject("MainCamera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -38);
+        var demo = new GameObject("Demo");
+        pointer = Child(demo, "Pointer").AddComponent<SpriteRenderer>();
+        pointer.color = new Color(1, 1, 1, 0.3f);
+        trail = new GameObject("Trail").AddComponent<LineRenderer>();
+        targets = new List<SpriteRenderer> { Sprite("Target0", 1, 20), Sprite("Target1", 1, -20) };
+        var linear = AnimationCurve.Linear(0, 0, 1, 1);
+        fields = new object[] { "_mousePointerSpriteRenderer", pointer, "_mousePointerWarpAnimationCurve", linear, "_pointerStartColorAnimationCurve", linear,
+            "_pointerEndColorAnimationCurve", linear, "_fadeDuration", 0.25f, "_boxCollider", demo.AddComponent<BoxCollider>(), "_pointerTrail", trail, "_targets", targets };
+        return demo;
+    }
+
+    private static void MoveMouseWithFixationAt(float x)
+    {
+        EyeXHost.GetInstance().GetFixationDataProvider(FixationDataMode.Sensitive).Last = new EyeXFixationPoint(Camera.main.WorldToScreenPoint(new Vector3(x, 0, 0)));
+        Host.SetAxis("Mouse X", 1);
+        Host.Frame(Dt);
+        Host.SetAxis("Mouse X", 0);
+    }
+
+    [Fact]
+    public void MousePointerWarpsToTheGazeAndLightsTheNextTarget()
+    {
+        var mouse = Add<MouseAndTouchpadInteraction>(PointerDemo(out var fields, out var pointer, out var trail, out var targets), fields);
+        var fixations = EyeXHost.GetInstance().GetFixationDataProvider(FixationDataMode.Sensitive);
+        Host.Frame(Dt);
+
+        mouse.Run();
+        Host.Run(0.3f);
+        Assert.True(fixations.IsStarted);
+        MoveMouseWithFixationAt(2);
+        Near(new Vector3(1, 0, 0), pointer.transform.position);
+        Host.Run(1f);
+        Near(1, targets[0].color.a);
+        Near(0, targets[1].color.a);
+
+        MoveMouseWithFixationAt(20);
+        Host.Run(0.3f);
+        Near(new Vector3(20, 0, 0), pointer.transform.position);
+        Near(new Vector3(0.5f, -0.5f, 0), trail.GetPosition(0));
+        Near(new Vector3(19.5f, -0.5f, 0), trail.GetPosition(1));
+        Host.Run(1.2f);
+        Near(0, targets[0].color.a);
+        Near(1, targets[1].color.a);
+
+        mouse.Stop();
+        Host.Run(0.3f);
+        Assert.False(fixations.IsStarted);
+        Near(Vector3.zero, pointer.transform.localPosition);
+        Near(0.3f, pointer.color.a);
+    }
+
+    [Fact]
+    public void MaverickPointerWarpsToTheLitTargetEveryTwoSeconds()
+    {
+        var maverick = Add<MaverickMouseAndTouchpadInteraction>(PointerDemo(out var fields, out var pointer, out _, out var targets), fields);
+        Host.Frame(Dt);
+
+        maverick.Run();
+        Host.Run(1.9f);
+        Near(Vector3.zero, pointer.transform.position);
+        Near(1, targets[0].color.a);
+        Host.Run(0.6f);
+        Near(new Vector3(20, 0, 0), pointer.transform.position);
+        Host.Run(1.2f);
+        Near(0, targets[0].color.a);
+        Near(1, targets[1].color.a);
+        Host.Run(1.3f);
+        Near(new Vector3(-20, 0, 0), pointer.transform.position);
+    }
+
+    [Fact]
+    public void InfiniteScreenMovesTheBackgroundTowardTheGazedEdge()
+    {
+        var background = Sprite("Background", 0.2f);
+        background.transform.localPosition = new Vector3(0, 0.166f, 0);
+        var zones = Enumerable.Range(0, 4).Select(i => new GameObject("Zone" + i).AddComponent<GazeAwareComponent>()).ToArray();
+        var screen = Add<InfiniteScreenInteraction>(Sprite("Screen", 0.2f).gameObject, "_gazeAwareLeft", zones[0], "_gazeAwareRight", zones[1], "_gazeAwareUp", zones[2],
+            "_gazeAwareDown", zones[3], "_backgroundImageObject", background.gameObject, "_fadeDuration", 0.25f, "_boxColliders", new BoxCollider[0]);
+        Host.Frame(Dt);
+
+        screen.Run();
+        Host.Run(0.3f);
+        var expected = new[] { new Vector3(0.38f, 0.166f), new Vector3(-0.38f, 0.166f), new Vector3(-0.38f, -0.04f), new Vector3(-0.38f, 0.32f) };
+        for (var i = 0; i < 4; i++)
+        {
+            Look(zones[i]);
+            Host.Run(1.1f);
+            LookAway();
+            Host.Run(1.1f);
+            Near(expected[i], background.transform.localPosition, 0.001f);
+        }
+
+        screen.Stop();
+        Host.Run(1.1f);
+        Near(new Vector3(0, 0.166f), background.transform.localPosition, 0.001f);
+    }
+
+    [Fact]
+    public void MaverickNavigationFocusesOneZoneEachSecond()
+    {
+        var navigation = Demo("Navigation", out _, out _, out var collider);
+        var zones = Enumerable.Range(0, 3).Select(i => Demo("Zone" + i, out _, out _, out _).GetComponent<Animator>()).ToList();
+        var demo = Add<MaverickNavigationInteraction>(navigation, "_fadeDuration", 0.25f, "_boxCollider", collider, "_boxColliders", new List<BoxCollider>(),
+            "_navigationZoneAnimators", zones);
+        Host.Frame(Dt);
+
+        demo.Run();
+        Host.Run(0.9f);
+        Assert.DoesNotContain(zones, z => z.GetBool("HasFocus"));
+        var focused = new HashSet<Animator>();
+        for (var second = 0; second < 8; second++)
+        {
+            Host.Run(1f);
+            var zone = Assert.Single(zones, z => z.GetBool("HasFocus"));
+            Assert.All(zones, z => Assert.Equal(z == zone ? 1 : 0, z.GetComponent<SpriteRenderer>().sortingOrder));
+            focused.Add(zone);
+        }
+        Assert.True(focused.Count > 1);
+    }
+
+    [Fact]
+    public void MenuItemsHighlightWhileGazedAndKeepTheirAlpha()
+    {
+        var text = new GameObject("Item").AddComponent<TextMesh>();
+        Add<MenuItemHighlight>(text.gameObject, "_inactiveColor", Color.grey, "_activeColor", new Color(1, 0, 0));
+        var icon = new GameObject("Icon").AddComponent<SpriteRenderer>();
+        Add<MenuItemIconHighlight>(icon.gameObject, "_inactiveColor", Color.grey, "_activeColor", new Color(1, 0, 0));
+        Host.Frame(Dt);
+        Near(Color.grey, text.color);
+        text.color = icon.color = new Color(0.5f, 0.5f, 0.5f, 0.4f);
+
+        Look(text);
+        Host.Run(2f);
+        Near(new Color(1, 0, 0, 0.4f), text.color);
+        Near(new Color(0.5f, 0.5f, 0.5f, 0.4f), icon.color);
+        Look(icon);
+        Host.Run(2f);
+        Near(new Color(0.5f, 0.5f, 0.5f, 0.4f), text.color);
+        Near(new Color(1, 0, 0, 0.4f), icon.color);
+    }
+
+    [Fact]
+    public void InsetCameraFollowsTheObjectAndShowsOnlyWhenItIsLarge()
+    {
+        new GameObject("MainCamera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
+        var followed = new GameObject("Followed");
+        followed.AddComponent<MeshRenderer>();
+        var placeholder = new GameObject("Placeholder").AddComponent<SpriteRenderer>();
+        var inset = new GameObject("Inset").AddComponent<Camera>();
+        inset.rect = new Rect(0, 0, 0.2f, 0.2f);
+        Add<InsetCameraFollowObject>(inset.gameObject, "_followObject", followed, "_placeholder", placeholder);
+
+        // (0, 2, 0) seen from 10 units away with a 60 degree field of view: viewport (0.5, 0.5 + 2 / (20 tan 30))
+        Host.Frame(Dt);
+        Near(new Vector3(0.4f, 0.5732f), inset.rect.position, 0.001f);
+        Near(new Vector3(0.2f, 0.2f), inset.rect.size, 0.001f);
+        Assert.False(inset.enabled);
+        Assert.True(placeholder.enabled);
+
+        followed.transform.localScale = Vector3.one * 3;
+        Host.Frame(Dt);
+        Near(new Vector3(0.2f, 0.3732f), inset.rect.position, 0.001f);
+        Near(new Vector3(0.6f, 0.6f), inset.rect.size, 0.001f);
+        Assert.True(inset.enabled);
+        Assert.False(placeholder.enabled);
+    }
+
+    /// <summary>A curve whose anchors stand at (0, 0, 0), (5, 5, 0) and (10, 0, 0).</summary>
+    private static BezierCurve Curve(out GameObject[] anchors)
+    {
+        var curve = new GameObject("Curve").AddComponent<BezierCurve>();
+        anchors = Enumerable.Range(0, 3).Select(i => Child(curve.gameObject, "Anchor" + i, new Vector3(i * 5, i == 1 ? 5 : 0, 0))).ToArray();
+        foreach (var anchor in anchors)
+        {
+            anchor.AddComponent<BezierPoint>();
+        }
+        return curve;
+    }
+
+    [Fact]
+    public void CurveFollowsItsNodesAndCarriesTheLineAndSegments()
+    {
+        var curve = Curve(out var anchors);
+        var node1 = new GameObject("Node1");
+        node1.transform.position = new Vector3(0, 0, -0.1f);
+        var node2 = new GameObject("Node2");
+        node2.transform.position = new Vector3(20, 0, -0.1f);
+        Add<HandleFollowingNodesForBezier>(curve.gameObject, "_node1", node1, "_node2", node2, "_updatesPerSecond", 10);
+        var line = curve.gameObject.AddComponent<LineRenderer>();
+        Add<DrawLineWithBezier>(curve.gameObject, "_numberOfSegments", 4);
+        var drawer = Add<DrawGameObjectsWithBezier>(curve.gameObject, "_numberOfSegments", 4, "_objectSegment", Sprite("Segment", 1).gameObject, "_endPercent", 1f);
+        Host.Run(0.2f);
+
+        Near(Vector3.zero, anchors[0].transform.position);
+        Near(new Vector3(20, 0, 0), anchors[2].transform.position);
+        Assert.Equal(5, line.positionCount);
+        Near(Vector3.zero, line.GetPosition(0));
+        Near(new Vector3(7.5f, 2.5f, 0), line.GetPosition(2));
+        Near(new Vector3(20, 0, 0), line.GetPosition(4));
+        var segments = curve.GetComponentsInChildren<SpriteRenderer>();
+        Assert.Equal(5, segments.Length);
+        Near(new Vector3(7.5f, 2.5f, 0), segments[2].transform.position);
+
+        drawer.DoFlash = true;
+        Host.Run(0.5f);
+        Assert.Contains(segments, s => s.color.r < 0.9f);
+        drawer.DoFlash = false;
+        Assert.All(segments, s => Near(Color.white, s.color));
+    }
+
+    [Fact]
+    public void SeekAttentionFlashesUntilGazedThenHandsOn()
+    {
+        var drawer = Add<DrawGameObjectsWithBezier>(Curve(out _).gameObject, "_numberOfSegments", 2, "_objectSegment", Sprite("Segment", 1).gameObject, "_endPercent", 1f);
+        var next = Add<SeekAttention>("NextSeeker");
+        next.enabled = false;
+        var seeker = Add<SeekAttention>("Seeker", "_attentionSpanTimer", 1f, "_bezierScript", drawer, "_nextAttentionSeeker", next);
+
+        Host.Run(0.9f);
+        Assert.False(drawer.DoFlash);
+        Host.Run(0.2f);
+        Assert.True(drawer.DoFlash);
+        Look(seeker);
+        Assert.False(drawer.DoFlash);
+        Assert.False(seeker.enabled);
+        Assert.True(next.enabled);
+    }
 }
