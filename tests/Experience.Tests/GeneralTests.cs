@@ -119,4 +119,25 @@ public class GeneralTests : Scene
             Assert.Equal(1, done);
         }
     }
+
+    [Fact]
+    public void DetectionStartsFromTheStepOfTheCurrentResolutionAndQuality()
+    {
+        // Above the highest step it starts past it; at a step with another quality level, one step lower.
+        foreach (var (height, quality, steppedHeight) in new[] { (1440, 5, 1200), (1080, 3, 1080) })
+        {
+            Host.Clear();
+            Screen.SetResolution(height * 16 / 9, height, true);
+            QualitySettings.SetQualityLevel(quality, true);
+            EyeXHost.GetInstance().ScreenBounds = new Rect(0, 0, height * 16 / 9, height);
+            var done = 0;
+            Add<MonitorSelector>("Monitor");
+            Add<AutoDetectScreenResolutionAndQuality>("Detector");
+            AutoDetectScreenResolutionAndQuality.OnDetectionIsDone += (sender, e) => done++;
+
+            Host.Run(0.025f * 15, 0.025f);
+            Assert.Equal(steppedHeight, Screen.height);
+            Assert.Equal(height == steppedHeight ? 1 : 0, done);
+        }
+    }
 }

@@ -187,7 +187,7 @@ public class InteractionTests : Scene
         scrollRect.verticalScrollbar = scrollbar;
         var canvas = new GameObject("Canvas").AddComponent<CanvasGroup>();
         var second = new GameObject("Second").AddComponent<CanvasGroup>();
-        var fingers = Demo("Fingers", out var fingersSprite, out var animator, out _);
+        Demo("Fingers", out var fingersSprite, out var animator, out _);
         var scroll = Add<ScrollInteraction>("ScrollDemo", "_fadeDuration", 0.5f, "_scrollComponent", scrollRect, "_scrollCanvas", canvas,
             "_secondScrollCanvas", second, "_fingersAnimator", animator);
         Host.Frame(Dt);
