@@ -189,9 +189,8 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             var offset = position - transform.position;
-            var halfHeight = offset.z * (float)Math.Tan(HalfFieldOfView);
-            var halfWidth = halfHeight * Screen.width / Screen.height;
-            return new Vector3(offset.x / halfWidth / 2 + 0.5f, offset.y / halfHeight / 2 + 0.5f, offset.z);
+            var half = HalfViewAt(offset.z);
+            return new Vector3(offset.x / half.x / 2 + 0.5f, offset.y / half.y / 2 + 0.5f, offset.z);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -202,10 +201,16 @@ namespace UnityEngine
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            var halfHeight = position.z * (float)Math.Tan(HalfFieldOfView);
-            var halfWidth = halfHeight * Screen.width / Screen.height;
-            return transform.position + new Vector3((position.x / Screen.width - 0.5f) * 2 * halfWidth,
-                (position.y / Screen.height - 0.5f) * 2 * halfHeight, position.z);
+            var half = HalfViewAt(position.z);
+            return transform.position + new Vector3((position.x / Screen.width - 0.5f) * 2 * half.x,
+                (position.y / Screen.height - 0.5f) * 2 * half.y, position.z);
+        }
+
+        /// <summary>Half the width and height of the view at a depth in front of the camera.</summary>
+        private static Vector2 HalfViewAt(float depth)
+        {
+            var halfHeight = depth * (float)Math.Tan(HalfFieldOfView);
+            return new Vector2(halfHeight * Screen.width / Screen.height, halfHeight);
         }
     }
 }
