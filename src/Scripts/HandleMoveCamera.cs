@@ -23,6 +23,11 @@ public class HandleMoveCamera : MonoBehaviour
         HandleReportedGaze.FocusedObject += HandleReportedGazeOnFocusedObject;
     }
 
+    private void OnDestroy()
+    {
+        HandleReportedGaze.FocusedObject -= HandleReportedGazeOnFocusedObject;
+    }
+
     private void HandleReportedGazeOnFocusedObject(object sender, FocusableObjectEventArgs focusableObjectEventArgs)
     {
         var name = focusableObjectEventArgs.Object.name;

@@ -62,6 +62,11 @@ public class HandleNodeColor : MonoBehaviour
         _startColor = gameObject.GetComponent<Renderer>().material.color;
     }
 
+    private void OnDestroy()
+    {
+        HandleReportedGaze.FocusedObject -= HandleReportedGazeOnFocusedObject;
+    }
+
     private void HandleReportedGazeOnFocusedObject(object sender, FocusableObjectEventArgs focusableObjectEventArgs)
     {
         var sameObject = focusableObjectEventArgs.Object.gameObject.Equals(gameObject);

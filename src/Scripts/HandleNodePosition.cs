@@ -18,6 +18,11 @@ public class HandleNodePosition : MonoBehaviour
         HandleReportedGaze.FocusedObject += HandleReportedGazeOnFocusedObject;
     }
 
+    private void OnDestroy()
+    {
+        HandleReportedGaze.FocusedObject -= HandleReportedGazeOnFocusedObject;
+    }
+
     private void HandleReportedGazeOnFocusedObject(object sender, FocusableObjectEventArgs focusableObjectEventArgs)
     {
         StopAllCoroutines();
@@ -40,7 +45,7 @@ public class HandleNodePosition : MonoBehaviour
 
         var distance = Vector3.Distance(transform.position, focusedObjectPosition);
         var logValue = (float)System.Math.Log10(distance);
-        var truncatedValue = (float)System.Math.Truncate(logValue);
+        var truncatedValue = (float)System.Math.Max(1, System.Math.Truncate(logValue));
         var finalValue = 1 / truncatedValue;
 
         var directionMultiplier = direction * finalValue * DistanceMultiplier;

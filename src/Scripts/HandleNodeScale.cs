@@ -59,6 +59,11 @@ public class HandleNodeScale : MonoBehaviour
         _startScale = transform.localScale;
     }
 
+    private void OnDestroy()
+    {
+        HandleReportedGaze.FocusedObject -= HandleReportedGazeOnFocusedObject;
+    }
+
     private void HandleReportedGazeOnFocusedObject(object sender, FocusableObjectEventArgs focusableObjectEventArgs)
     {
         var sameObject = focusableObjectEventArgs.Object.gameObject.Equals(gameObject);

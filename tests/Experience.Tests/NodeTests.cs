@@ -15,6 +15,18 @@ public class NodeTests : Scene
         _node2 = Node("Node2", 20);
     }
 
+    /// <summary>Destroys the parts, then the eye tracker looks at the node for a while: destroyed parts no longer react to gaze.</summary>
+    private static void LookAfterDestroying(Component target, params Component[] parts)
+    {
+        foreach (var part in parts)
+        {
+            Object.Destroy(part);
+        }
+        Host.Frame(Dt);
+        Look(target);
+        Host.Run(1.1f);
+    }
+
     [Fact]
     public void GazeIsIgnoredUntilTheTransitionScreenHasFadedOut()
     {
@@ -41,7 +53,7 @@ public class NodeTests : Scene
     public void NodeColourFollowsTheFocus()
     {
         var color = _node1.gameObject.AddComponent<MeshRenderer>().material;
-        _node1.gameObject.AddComponent<HandleNodeColor>();
+        var nodeColor = _node1.gameObject.AddComponent<HandleNodeColor>();
         var bezier = Add<HandleNodeColorBezier>(new GameObject("Ring"), "_nodeController", _node1.gameObject);
         var bezierColor = bezier.gameObject.AddComponent<MeshRenderer>().material;
         var text = Add<HandleTextColorBezier>(new GameObject("Label"), "_nodeController", _node1.gameObject);
@@ -58,13 +70,18 @@ public class NodeTests : Scene
         Near(Color.white, color.color);
         Near(Color.white, bezierColor.color);
         Near(Color.white, textMesh.color);
+
+        LookAfterDestroying(_node1, nodeColor, bezier, text);
+        Near(Color.white, color.color);
+        Near(Color.white, bezierColor.color);
+        Near(Color.white, textMesh.color);
     }
 
     [Fact]
     public void NodeScaleDoublesOnFocus()
     {
         _node1.transform.localScale = Vector3.one * 3;
-        _node1.gameObject.AddComponent<HandleNodeScale>();
+        var scale = _node1.gameObject.AddComponent<HandleNodeScale>();
         var bezier = Add<HandleNodeScaleBezier>(new GameObject("Ring"), "_nodeController", _node1.gameObject);
 
         Look(_node1);
@@ -76,18 +93,27 @@ public class NodeTests : Scene
         Host.Run(1.1f);
         Near(Vector3.one * 3, _node1.transform.localScale);
         Near(Vector3.one, bezier.transform.localScale);
+
+        LookAfterDestroying(_node1, scale, bezier);
+        Near(Vector3.one * 3, _node1.transform.localScale);
+        Near(Vector3.one, bezier.transform.localScale);
     }
 
     [Fact]
     public void FocusedNodeComesForwardAndPushesTheOthersAway()
     {
-        Add<HandleNodePosition>(_node1.gameObject, "Z", -5f);
+        var position = Add<HandleNodePosition>(_node1.gameObject, "Z", -5f);
         Add<HandleNodePosition>(_node2.gameObject, "DistanceMultiplier", 3f);
+        var near = Add<HandleNodePosition>(Node("Node3", 5).gameObject);
 
         Look(_node1);
         Host.Run(1.1f);
         Near(new Vector3(0, 0, -5), _node1.transform.position);
         Near(new Vector3(23, 0, 0), _node2.transform.position);
+        Near(new Vector3(6, 0, 0), near.transform.position);
+
+        LookAfterDestroying(_node2, position);
+        Near(new Vector3(0, 0, -5), _node1.transform.position);
     }
 
     [Fact]
@@ -112,6 +138,10 @@ public class NodeTests : Scene
         Host.Run(1.1f);
         Near(new Vector3(0, 1, -10), camera.transform.position);
         Near(20, bezier.transform.position.x);
+
+        LookAfterDestroying(node6, camera, bezier);
+        Near(new Vector3(0, 1, -10), camera.transform.position);
+        Near(20, bezier.transform.position.x);
     }
 
     private static object[] DescriptionParts(List<GameObject> parts)
@@ -130,7 +160,7 @@ public class NodeTests : Scene
     public void AnimatedDescriptionShowsItsPartsInTurnAndHidesThem()
     {
         var parts = new List<GameObject>();
-        Add<HandleShowingAnimatedDescription>(Child(_node1.gameObject, "Description"), DescriptionParts(parts));
+        var description = Add<HandleShowingAnimatedDescription>(Child(_node1.gameObject, "Description"), DescriptionParts(parts));
         var bezierParts = new List<GameObject>();
         var bezier = Add<HandleShowingAnimatedDescriptionBezier>("Bezier", DescriptionParts(bezierParts));
 
@@ -153,6 +183,9 @@ public class NodeTests : Scene
             Host.Run(3f);
             set.ForEach(p => Near(Vector3.zero, p.transform.localScale));
         }
+
+        LookAfterDestroying(_node1, description);
+        Near(Vector3.zero, parts[0].transform.localScale);
     }
 
     [Fact]
@@ -163,10 +196,10 @@ public class NodeTests : Scene
         var inner = new GameObject("Inner");
         var renderer = inner.AddComponent<SpriteRenderer>();
         renderer.sprite = start;
-        Add<HandleNodeInnerCircle>(inner, "_nodeController", _node1.gameObject, "_activatedSprite", activated, "_circle", inner, "_spriteRenderer", renderer);
+        var innerCircle = Add<HandleNodeInnerCircle>(inner, "_nodeController", _node1.gameObject, "_activatedSprite", activated, "_circle", inner, "_spriteRenderer", renderer);
         var outer = new GameObject("Outer");
         outer.SetActive(false);
-        Add<HandleNodeOuterCircle>("OuterController", "_nodeController", _node1.gameObject, "_circle", outer);
+        var outerCircle = Add<HandleNodeOuterCircle>("OuterController", "_nodeController", _node1.gameObject, "_circle", outer);
 
         Look(_node1);
         Host.Run(1f);
@@ -181,6 +214,10 @@ public class NodeTests : Scene
         Near(new Vector3(0, 0, -10), inner.transform.eulerAngles, 0.2f);
         Assert.False(outer.activeSelf);
         Near(new Vector3(0, 0, 10), outer.transform.eulerAngles, 0.2f);
+
+        LookAfterDestroying(_node1, innerCircle, outerCircle);
+        Assert.Same(start, renderer.sprite);
+        Assert.False(outer.activeSelf);
     }
 
     [Fact]
@@ -188,11 +225,14 @@ public class NodeTests : Scene
     {
         var audio = new GameObject("Sound").AddComponent<AudioSource>();
         Add<HandlePlayingAudioSourceOnActivation>(audio.gameObject, "_nodeController", _node1.gameObject);
+        var destroyed = new GameObject("Destroyed").AddComponent<AudioSource>();
+        Object.Destroy(Add<HandlePlayingAudioSourceOnActivation>(destroyed.gameObject, "_nodeController", _node1.gameObject));
 
         Look(_node2);
         Assert.False(audio.isPlaying);
         Look(_node1);
         Assert.True(audio.isPlaying);
+        Assert.False(destroyed.isPlaying);
     }
 
     [Fact]
@@ -211,6 +251,9 @@ public class NodeTests : Scene
         Host.Run(0.6f);
         Near(new Vector3(0, 0, -5), renderer.GetPosition(0));
         Near(new Vector3(21, 0, 0), renderer.GetPosition(1));
+
+        LookAfterDestroying(_node2, line);
+        Near(new Vector3(0, 0, -5), renderer.GetPosition(0));
     }
 
     private (GameObject child, GameObject other, SpriteRenderer renderer, TextMesh[] texts, AudioSource audio, SunEnterExit sun) ChildNode(AbortableRunnableBase abortable)
@@ -305,7 +348,7 @@ public class NodeTests : Scene
         canvas.alpha = 0;
         var circle = Add<GetStartedCircle>("Circle", "_duration", 1f, "_pauseDuration", 1f);
         circle.gameObject.AddComponent<Image>();
-        Add<GetStartedNodeBehavior>(_node1.gameObject, "_canvasGroup", canvas, "_runnableNodeItems", new List<RunnableBase> { circle });
+        var getStarted = Add<GetStartedNodeBehavior>(_node1.gameObject, "_canvasGroup", canvas, "_runnableNodeItems", new List<RunnableBase> { circle });
 
         Look(_node1);
         Host.Run(1.1f);
@@ -316,5 +359,8 @@ public class NodeTests : Scene
         Host.Run(1.1f);
         Near(0, canvas.alpha);
         Near(Vector3.one, circle.transform.localScale);
+
+        LookAfterDestroying(_node1, getStarted);
+        Near(0, canvas.alpha);
     }
 }

@@ -23,6 +23,11 @@ public class DrawLineBetweenNodes : MonoBehaviour
         UpdateToNodePositions();
     }
 
+    private void OnDestroy()
+    {
+        HandleReportedGaze.FocusedObject -= HandleReportedGazeOnFocusedObject;
+    }
+
     /// <summary>
     /// Sets the linerenderer start and end points to the node1 and node2 coordinates.
     /// </summary>

@@ -46,6 +46,11 @@ public class HandleNodeInnerCircle : MonoBehaviour
         HandleReportedGaze.FocusedObject += HandleReportedGazeOnFocusedObject;
     }
 
+    void OnDestroy()
+    {
+        HandleReportedGaze.FocusedObject -= HandleReportedGazeOnFocusedObject;
+    }
+
     private void HandleReportedGazeOnFocusedObject(object sender, FocusableObjectEventArgs focusableObjectEventArgs)
     {
         bool isGazedObject = focusableObjectEventArgs.Object.gameObject.Equals(_nodeController);

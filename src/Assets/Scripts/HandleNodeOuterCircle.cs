@@ -37,6 +37,11 @@ public class HandleNodeOuterCircle : MonoBehaviour
         HandleReportedGaze.FocusedObject += HandleReportedGazeOnFocusedObject;
     }
 
+    void OnDestroy()
+    {
+        HandleReportedGaze.FocusedObject -= HandleReportedGazeOnFocusedObject;
+    }
+
     private void HandleReportedGazeOnFocusedObject(object sender, FocusableObjectEventArgs focusableObjectEventArgs)
     {
         bool isGazedObject = focusableObjectEventArgs.Object.gameObject.Equals(_nodeController);

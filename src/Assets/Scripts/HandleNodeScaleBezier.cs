@@ -66,6 +66,11 @@ public class HandleNodeScaleBezier : MonoBehaviour
         _startScale = transform.localScale;
     }
 
+    void OnDestroy()
+    {
+        HandleReportedGaze.FocusedObject -= HandleReportedGazeOnFocusedObject;
+    }
+
     private void HandleReportedGazeOnFocusedObject(object sender, FocusableObjectEventArgs focusableObjectEventArgs)
     {
         bool isGazedObject = focusableObjectEventArgs.Object.gameObject.Equals(_nodeController);

@@ -71,6 +71,11 @@ public class HandleTextColorBezier : MonoBehaviour
         _startColor = gameObject.GetComponent<TextMesh>().color;
     }
 
+    void OnDestroy()
+    {
+        HandleReportedGaze.FocusedObject -= HandleReportedGazeOnFocusedObject;
+    }
+
     private void HandleReportedGazeOnFocusedObject(object sender, FocusableObjectEventArgs focusableObjectEventArgs)
     {
         bool isGazedObject = focusableObjectEventArgs.Object.gameObject.Equals(_nodeController);

@@ -37,6 +37,12 @@ public class ChildNodeBehavior : MonoBehaviour
         StartCoroutine(MainLoop());
     }
 
+    private void OnDestroy()
+    {
+        HandleReportedGaze.FocusedObject -= HandleReportedGazeOnFocusedObject;
+        HandleReportedGaze.OnFocusedChildNode -= HandleReportedGazeOnOnFocusedChildNode;
+    }
+
 
     private void HandleReportedGazeOnOnFocusedChildNode(object sender, FocusableNodeEventArgs focusableNodeEventArgs)
     {

@@ -12,6 +12,11 @@ public class GetStartedNodeBehavior: MonoBehaviour
         HandleReportedGaze.FocusedObject += HandleReportedGazeOnFocusedObject;
     }
 
+    void OnDestroy()
+    {
+        HandleReportedGaze.FocusedObject -= HandleReportedGazeOnFocusedObject;
+    }
+
     private void HandleReportedGazeOnFocusedObject(object sender, FocusableObjectEventArgs focusableObjectEventArgs)
     {
         bool hasGainedGaze = focusableObjectEventArgs.Object.gameObject.Equals(gameObject);

@@ -13,6 +13,11 @@ public class HandleMoveCameraBezier : MonoBehaviour
         HandleReportedGaze.FocusedObject += HandleReportedGazeOnFocusedObject;
     }
 
+    private void OnDestroy()
+    {
+        HandleReportedGaze.FocusedObject -= HandleReportedGazeOnFocusedObject;
+    }
+
     private void HandleReportedGazeOnFocusedObject(object sender, FocusableObjectEventArgs focusableObjectEventArgs)
     {
         StopAllCoroutines();
