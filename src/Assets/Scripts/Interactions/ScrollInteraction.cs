@@ -103,6 +103,7 @@ public class ScrollInteraction : RunnableBase
         StartCoroutine(UtilityEnumerator.FadeTo(1, _fingersAnimator.GetComponent<SpriteRenderer>(), _fadeDuration,
             AnimationCurve.EaseInOut(0.0f, 0.0f, 1.0f, 1.0f)));
         _scrollComponent.verticalScrollbar.value = 1;
+        _scrollComponent.verticalScrollbar.interactable = true;
 
         _fingersAnimator.SetTrigger("Reset");
     }

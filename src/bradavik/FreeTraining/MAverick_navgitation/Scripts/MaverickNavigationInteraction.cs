@@ -103,7 +103,10 @@ internal class MaverickNavigationInteraction : RunnableBase
                 yield return new WaitForSeconds(0.3f);
                 _navigationZoneAnimators[activatedIndex].SetTrigger("PressEnter");
 
-                StartCoroutine(HideAndShowOthers(activatedIndex));
+                if (_hideOthersOnSelect)
+                {
+                    StartCoroutine(HideAndShowOthers(activatedIndex));
+                }
 
                 yield return new WaitForSeconds(4.0f);
             }
