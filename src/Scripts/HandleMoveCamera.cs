@@ -38,7 +38,7 @@ public class HandleMoveCamera : MonoBehaviour
                 {
                     _currentCameraState = CameraPositionState.Right;
                     StopAllCoroutines();
-                    StartCoroutine(MoveCamerTo(focusableObjectEventArgs.Object.StartPosition));
+                    StartCoroutine(MoveCameraTo(focusableObjectEventArgs.Object.StartPosition));
                 }
                 break;
             case CameraPositionState.Right:
@@ -46,13 +46,13 @@ public class HandleMoveCamera : MonoBehaviour
                 {
                     _currentCameraState = CameraPositionState.Left;
                     StopAllCoroutines();
-                    StartCoroutine(MoveCamerTo(_startPosition));
+                    StartCoroutine(MoveCameraTo(_startPosition));
                 }
                 break;
         }
     }
 
-    private IEnumerator MoveCamerTo(Vector3 position)
+    private IEnumerator MoveCameraTo(Vector3 position)
     {
         var newPosition = new Vector3(position.x, transform.position.y, transform.position.z);
         var currentPosition = transform.position;

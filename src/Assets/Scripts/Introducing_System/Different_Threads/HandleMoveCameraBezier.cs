@@ -9,7 +9,7 @@ public class HandleMoveCameraBezier : MonoBehaviour
 
     // Use this for initialization
     private void Start () {
-        StartCoroutine(MoveCamerTo(_startNodeTransform.position));
+        StartCoroutine(MoveCameraTo(_startNodeTransform.position));
         HandleReportedGaze.FocusedObject += HandleReportedGazeOnFocusedObject;
     }
 
@@ -21,11 +21,11 @@ public class HandleMoveCameraBezier : MonoBehaviour
     private void HandleReportedGazeOnFocusedObject(object sender, FocusableObjectEventArgs focusableObjectEventArgs)
     {
         StopAllCoroutines();
-        StartCoroutine(MoveCamerTo(focusableObjectEventArgs.Object.transform.position));
+        StartCoroutine(MoveCameraTo(focusableObjectEventArgs.Object.transform.position));
 
     }
 
-    private IEnumerator MoveCamerTo(Vector3 position)
+    private IEnumerator MoveCameraTo(Vector3 position)
     {
         var newPosition = new Vector3(position.x, transform.position.y, transform.position.z);
         Vector3 currentPosition = transform.position;
