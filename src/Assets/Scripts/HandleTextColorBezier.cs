@@ -16,8 +16,8 @@ public class HandleTextColorBezier : MonoBehaviour
 
     public IEnumerator HasGainedFocus()
     {
-        var material = gameObject.GetComponent<TextMesh>();
-        Color currentColor = material.color;
+        var textMesh = gameObject.GetComponent<TextMesh>();
+        Color currentColor = textMesh.color;
         var elapsedTime = 0f;
         var done = false;
         while (!done)
@@ -30,7 +30,7 @@ public class HandleTextColorBezier : MonoBehaviour
             float curveValue = ColorCurve.Evaluate(progress);
 
             // Lerp between values using the bezier value
-            material.color = Color.Lerp(currentColor, FocusedColor, curveValue);
+            textMesh.color = Color.Lerp(currentColor, FocusedColor, curveValue);
 
             // Quit the loop
             if (elapsedTime >= Duration) { done = true; }
@@ -41,8 +41,8 @@ public class HandleTextColorBezier : MonoBehaviour
 
     public IEnumerator HasLostFocus()
     {
-        var material = gameObject.GetComponent<TextMesh>();
-        Color currentColor = material.color;
+        var textMesh = gameObject.GetComponent<TextMesh>();
+        Color currentColor = textMesh.color;
         var elapsedTime = 0f;
         var done = false;
         while (!done)
@@ -55,7 +55,7 @@ public class HandleTextColorBezier : MonoBehaviour
             float curveValue = ColorCurve.Evaluate(progress);
 
             // Lerp between values using the bezier value
-            material.color = Color.Lerp(currentColor, _startColor, curveValue);
+            textMesh.color = Color.Lerp(currentColor, _startColor, curveValue);
 
             // Quit the loop
             if (elapsedTime >= Duration) { done = true; }

@@ -27,9 +27,9 @@ public class TrayInteraction : RunnableBase
     private void Start()
     {
         _startAlphaValue = 0.11f;
-        foreach (var meshRender in _menuItemRenderers)
+        foreach (var textMesh in _menuItemRenderers)
         {
-            meshRender.GetComponent<MeshRenderer>().sortingOrder = 1;
+            textMesh.GetComponent<MeshRenderer>().sortingOrder = 1;
         }
     }
 
@@ -39,9 +39,9 @@ public class TrayInteraction : RunnableBase
         StartCoroutine(UtilityEnumerator.FadeTo(1, _arrowSpriteRenderer, 1,
             AnimationCurve.EaseInOut(0.0f, 0.0f, 1.0f, 1.0f)));
 
-        foreach (var sr in _menuItemRenderers)
+        foreach (var textMesh in _menuItemRenderers)
         {
-            StartCoroutine(UtilityEnumerator.FadeTo(1, sr, 1,
+            StartCoroutine(UtilityEnumerator.FadeTo(1, textMesh, 1,
             AnimationCurve.EaseInOut(0.0f, 0.0f, 1.0f, 1.0f)));
         }
 
@@ -58,9 +58,9 @@ public class TrayInteraction : RunnableBase
         StartCoroutine(UtilityEnumerator.FadeTo(_startAlphaValue, _arrowSpriteRenderer, 1,
             AnimationCurve.EaseInOut(0.0f, 0.0f, 1.0f, 1.0f)));
 
-        foreach (var sr in _menuItemRenderers)
+        foreach (var textMesh in _menuItemRenderers)
         {
-            StartCoroutine(UtilityEnumerator.FadeTo(_startAlphaValue, sr, 1,
+            StartCoroutine(UtilityEnumerator.FadeTo(_startAlphaValue, textMesh, 1,
             AnimationCurve.EaseInOut(0.0f, 0.0f, 1.0f, 1.0f)));
         }
 

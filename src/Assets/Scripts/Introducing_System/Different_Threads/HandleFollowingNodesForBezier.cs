@@ -14,8 +14,8 @@ public class HandleFollowingNodesForBezier : MonoBehaviour
 
     private IEnumerator UpdateBezierNodePosition()
     {
-        var bezierCurves = GetComponent<BezierCurve>();
-        var points = bezierCurves.GetAnchorPoints();
+        var bezierCurve = GetComponent<BezierCurve>();
+        var points = bezierCurve.GetAnchorPoints();
         if (points.Length < 2)
         {
             Debug.Log("There are too few points in the curve, aborting coroutine!");
