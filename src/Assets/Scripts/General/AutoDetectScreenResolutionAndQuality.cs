@@ -146,7 +146,7 @@ public class AutoDetectScreenResolutionAndQuality : MonoBehaviour
         float currentWidthResolution = Screen.currentResolution.width;
 
         // new height resolution
-        float newHeightResolution = (float)_qualitySteps[qualityStepIndex].HeightResolution;
+        float newHeightResolution = _qualitySteps[qualityStepIndex].HeightResolution;
         // calculate new resolution depending on aspect ratio
         float newWidthResolution = newHeightResolution / (currentHeightResolution / currentWidthResolution);
 

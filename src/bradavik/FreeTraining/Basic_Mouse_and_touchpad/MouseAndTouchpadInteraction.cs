@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using Tobii.EyeX.Framework;
 using UnityEngine;
 
 class MouseAndTouchpadInteraction : RunnableBase
@@ -35,7 +36,7 @@ class MouseAndTouchpadInteraction : RunnableBase
 
     private float _startAlphaValue;
 
-    private Tobii.EyeX.Framework.IEyeXDataProvider<Tobii.EyeX.Framework.EyeXFixationPoint> _fixationDataProvider;
+    private IEyeXDataProvider<EyeXFixationPoint> _fixationDataProvider;
 
     public override void Run()
     {
@@ -53,7 +54,7 @@ class MouseAndTouchpadInteraction : RunnableBase
     {
         _mouseTransform = _mousePointerSpriteRenderer.transform;
         _startAlphaValue = _mousePointerSpriteRenderer.GetComponent<SpriteRenderer>().color.a;
-        _fixationDataProvider = EyeXHost.GetInstance().GetFixationDataProvider(Tobii.EyeX.Framework.FixationDataMode.Sensitive);
+        _fixationDataProvider = EyeXHost.GetInstance().GetFixationDataProvider(FixationDataMode.Sensitive);
     }
 
     private IEnumerator MainLoop()

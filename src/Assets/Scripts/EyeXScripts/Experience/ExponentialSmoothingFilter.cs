@@ -3,8 +3,8 @@ using UnityEngine;
 public class ExponentialSmoothingFilter
 {
     private float _alpha;
-    private UnityEngine.Vector2 _previousFiltered = UnityEngine.Vector2.zero;
-    private UnityEngine.Vector2 _previousUnfiltered = UnityEngine.Vector2.zero;
+    private Vector2 _previousFiltered = Vector2.zero;
+    private Vector2 _previousUnfiltered = Vector2.zero;
 
     public ExponentialSmoothingFilter(float alpha)
     {

@@ -57,7 +57,7 @@ public class DrawGameObjectsWithBezier : MonoBehaviour
             float stepSpan = totalSpan / _numberOfSegments;
             float step = (i * stepSpan) + _startPercent;
             Vector3 bezierPoint = _bezierCurve.GetPointAt(step);
-            GameObject go = Instantiate(_objectSegment, bezierPoint, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(_objectSegment, bezierPoint, Quaternion.identity);
             go.transform.parent = holder.transform;
             segments.Add(new CurveSegment(go, step));
         }

@@ -29,7 +29,7 @@ public class DrawLineWithBezier : MonoBehaviour
         _lineRenderer.SetVertexCount(_numberOfSegments + 1);
         for (int i = 0; i <= _numberOfSegments; i++)
         {
-            Vector3 lineSegment = _bezierCurve.GetPointAt((float)i / (float)_numberOfSegments);
+            Vector3 lineSegment = _bezierCurve.GetPointAt((float)i / _numberOfSegments);
             _lineRenderer.SetPosition(i, lineSegment);
         }
     }
